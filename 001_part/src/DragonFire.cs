@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DragonFire : MonoBehaviour {
+
+    void OnBecameVisible()
+    {
+        AudioSource audio = GetComponent<AudioSource>();
+        audio.Play();
+    }
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum OutputForceType
+{
+    Linear,
+    Cubic,
+    Exponential
+}
