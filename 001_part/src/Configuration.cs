@@ -21,19 +21,22 @@ public class Configuration : MonoBehaviour {
     public static string SHOW_ABUNDLE_URL = DOMAIN_NAME + "/superkan/public/bundle/show-bundle-by-key";
     public static string SHOW_BUNDLES = DOMAIN_NAME + "/superkan/public/player/show-bundles";
 
+    public static string FACEBOOK_GRAPH_URL = "https://graph.facebook.com/";
+
     public static string CommonApikey = "CommonApikey";
     public static string CommonApiValue = "YOUR_API_VALUE";
     public static string CommonRequestHashKey = "CommonRequestHash";
     public static string CommonRequestHashValue = "YOUR_REQUEST_HASH_VALUE";
 
     public static string getFaceBookImageUrl(string fbid) {
-        return "https://graph.facebook.com/" + fbid + "/picture";
+        return FACEBOOK_GRAPH_URL + fbid + "/picture";
     }
 
     void Start() {
         CREATE_PLAYER_URL = DataEncryption.Base64Encode(CREATE_PLAYER_URL);
         TOP_TWENTY_NONE_ZERO_PLAYERS_URL = DataEncryption.Base64Encode(TOP_TWENTY_NONE_ZERO_PLAYERS_URL);
         TOP_ZERO_PLAYERS_URL = DataEncryption.Base64Encode(TOP_ZERO_PLAYERS_URL);
+        TOP_NONE_ZERO_PLAYERS_URL = DataEncryption.Base64Encode(TOP_NONE_ZERO_PLAYERS_URL);
         SHOW_APLAYER_URL = DataEncryption.Base64Encode(SHOW_APLAYER_URL);
         UPDATE_PLAYER_SCORE_URL = DataEncryption.Base64Encode(UPDATE_PLAYER_SCORE_URL);
         UPDATE_PLAYER_LIKE_URL = DataEncryption.Base64Encode(UPDATE_PLAYER_LIKE_URL);

@@ -162,7 +162,7 @@ public class SmoothFollow : MonoBehaviour
             {
                 PipeGateController pipeGateContComp = traget.transform.parent.gameObject.GetComponent<PipeGateController>();
 
-                if (pipeGateContComp.status != (PipeGateController.GateStatus.Open))
+                if (pipeGateContComp.status != (PipeGateController.GateStatus.Opened))
                 {
                     pipeGateContComp.status = PipeGateController.GateStatus.Opened;
                     StartCoroutine(DelayOpeningGate(pipeGateContComp));

@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+// A fresh engine and game state for each test, and input given as the engine gets it.
+public static class World
+{
+    public static void Fresh()
+    {
+        Engine.Reset();
+        Scenes.Register();
+        GeneralObject.isMainMenuActivitate = false;
+        LevelPlayMenu.showMenu = false;
+        FB.UserId = "";
+        FB.UserImage = null;
+        Application.externalCall = null;
+        Application.platform = RuntimePlatform.LinuxPlayer;
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Screen.width = 800;
+        Screen.height = 600;
+    }
+
+    public static void Hold(KeyCode key, float seconds)
+    {
+        Input.keys.Add(key);
+        Engine.Run(seconds);
+        Input.keys.Remove(key);
+    }
+
+    // A click at a screen point, y from the top as the GUI draws.
+    public static void Click(float x, float y)
+    {
+        Input.mousePosition = new Vector3(x, Screen.height - y, 0);
+        Input.mouseHeld = true;
+        Engine.Step();
+        Input.mouseHeld = false;
+        Engine.Step();
+    }
+
+    public static void Click(GuiCall call) { Click(call.rect.x + 1, call.rect.y + 1); }
+
+    public static GuiCall Drawn(string kind, string text = null, string style = null)
+    {
+        return GUI.drawn.FirstOrDefault(c => c.kind == kind && (text == null || c.text == text) && (style == null || c.style == style));
+    }
+
+    public static bool Logged(string text) { return Debug.lines.Any(l => l.Contains(text)); }
+
+    // Steps frames until done, for at most 10 s of real time (answers come over HTTP).
+    public static void RunUntil(Func<bool> done)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!done() && clock.Elapsed.TotalSeconds < 10)
+        {
+            Engine.Step();
+            System.Threading.Thread.Sleep(10);
+        }
+    }
+}
