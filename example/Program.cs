@@ -25,7 +25,7 @@ public static class Program
             if (name == "getInfo") GameObject.Find("GeneralObject").SendMessage("OnResultReturn", profile);
         };
         Application.LoadLevel("main");
-        Engine.Run(1);
+        Run(1);
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -37,7 +37,7 @@ public static class Program
             {
                 var key = (KeyCode)Enum.Parse(typeof(KeyCode), rest[0] == "space" || rest[0] == "escape" ? rest[0] : rest[0] + "Arrow", true);
                 Input.keys.Add(key);
-                Engine.Run(float.Parse(rest[1]));
+                Run(float.Parse(rest[1]));
                 Input.keys.Remove(key);
             }
             else if (words[0] == "click")
@@ -48,8 +48,18 @@ public static class Program
                 Input.mouseHeld = false;
             }
             else if (words[0] == "type") Input.inputString = words[1];
-            Engine.Run(words[0] == "wait" ? float.Parse(rest[0]) : 0.1f);
+            Run(words[0] == "wait" ? float.Parse(rest[0]) : 0.1f);
             Print();
+        }
+    }
+
+    // Frames at four times real speed, which leaves time for the server's answers.
+    static void Run(float seconds)
+    {
+        for (int i = Mathf.RoundToInt(seconds / Engine.FixedStep); i > 0; i--)
+        {
+            Engine.Step();
+            System.Threading.Thread.Sleep(5);
         }
     }
 

@@ -111,7 +111,7 @@ public static class Scenes
 
         for (int i = 0; i < 3; i++) Coin(root, "coin", 3 + i, 0.3f);
         MashromBlock(root, 8, 2.3f);
-        Enemy(root, 14, 0.3f, -1.8f);
+        Enemy(root, 22, 0.3f, -1.8f);
 
         GameObject pipe = Make("pipe", root, 40, 0.5f);
         Box(pipe, 2, 2).gameObject.layer = Ground;

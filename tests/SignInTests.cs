@@ -40,4 +40,54 @@ public class SignInTests
             Assert.Equal("tok-9", service.RequestedPlayer.accesstoken);
         }
     }
+
+    [Fact]
+    public void KnownPlayerGetsAccessDateAndTokenUpdated()
+    {
+        using (var server = new GameServer(GameServer.FreePort()))
+        {
+            StartMain(server.Url);
+            World.RunUntil(() => GeneralObject.isMainMenuActivitate);
+            StartMain(server.Url, Profile.Replace("tok-9", "tok-10"));
+            World.RunUntil(() => GeneralObject.isMainMenuActivitate);
+            Assert.True(GameObject.Find("Main").GetComponent<MainMenu>().enabled);
+
+            CallingWebService service = GameObject.Find("GeneralObject").GetComponent<CallingWebService>();
+            Assert.True(service.PlayerInfo.playerAccessDateUpdatedSuccessfully);
+            Assert.True(service.PlayerInfo.playerAccessTokenUpdatedSuccessfully);
+            service.getAPlayer(new CallingWebService.Player { fb_id = "555666777" });
+            World.RunUntil(() => service.IsRequestComplete);
+            Assert.Equal("tok-10", service.RequestedPlayer.accesstoken);
+        }
+    }
+
+    [Fact]
+    public void UnreachableServerShowsTheErrorAndTryAgainAsksAgain()
+    {
+        int port = GameServer.FreePort();
+        StartMain("http://127.0.0.1:" + port);
+        World.RunUntil(() => World.Drawn("Label", "Connection To Server Failed") != null);
+        Assert.NotNull(World.Drawn("Label", "Connection To Server Failed"));
+        Assert.False(GeneralObject.isMainMenuActivitate);
+
+        using (var server = new GameServer(port))
+        {
+            World.Click(World.Drawn("Button", style: "TryAgainButtonStyle"));
+            World.RunUntil(() => GeneralObject.isMainMenuActivitate);
+            Assert.True(GeneralObject.isMainMenuActivitate);
+            Assert.Null(World.Drawn("Label", "Connection To Server Failed"));
+        }
+    }
+
+    [Fact]
+    public void EmptyIdIsNotAuthenticated()
+    {
+        using (var server = new GameServer(GameServer.FreePort()))
+        {
+            StartMain(server.Url, Profile.Replace("555666777", ""));
+            Engine.Run(1);
+            Assert.NotNull(World.Drawn("Label", "User is not Authonticated"));
+            Assert.False(GeneralObject.isMainMenuActivitate);
+        }
+    }
 }

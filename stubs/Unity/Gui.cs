@@ -17,7 +17,7 @@ namespace UnityEngine
         public Texture texture;
         public override string ToString()
         {
-            return kind + " " + rect + (text != null ? " \"" + text + "\"" : "") + (style != null ? " style " + style : "") + (texture != null ? " texture " + texture.name : "");
+            return kind + " " + rect + (text != null ? " \"" + text + "\"" : "") + (string.IsNullOrEmpty(style) ? "" : " style " + style) + (texture != null ? " texture " + texture.name : "");
         }
     }
 
