@@ -60,7 +60,7 @@ public static class Scenes
     static GUIStyle Style(string name) { return new GUIStyle { name = name }; }
     static AudioClip Sound(string name) { return new AudioClip { name = name }; }
 
-    static void MainScene()
+    public static GameObject General()
     {
         var general = new GameObject("GeneralObject");
         general.AddComponent<GeneralObject>();
@@ -69,6 +69,12 @@ public static class Scenes
         Fonts fonts = general.AddComponent<Fonts>();
         fonts.anitAsemiFont = fonts.airStrikeFont = fonts.ahronbdFont = fonts.oCRAStd = new Font();
         general.AddComponent<LoadSceneAsync>();
+        return general;
+    }
+
+    static void MainScene()
+    {
+        GameObject general = General();
         general.AddComponent<Configuration>();
         general.AddComponent<CallingWebService>();
         FaceBookHandler handler = general.AddComponent<FaceBookHandler>();
@@ -100,13 +106,8 @@ public static class Scenes
 
     static void Level1Scene()
     {
-        Transform root = new GameObject("level1-Root").transform;
-        Make("Main", root, 0, 0).AddComponent<AudioSource>().clip = Sound("Music");
-        Box(Make("ground", root, 50, -1), 120, 1).gameObject.layer = Ground;
-        Box(Make("wall", root, -3, 2), 1, 8).gameObject.layer = Wall;
-        Box(Make("wall", root, 70, 2), 1, 8).gameObject.layer = Wall;
-
-        GameObject player = Player(root, "level1", 0, 1);
+        GameObject player = Level("level1");
+        Transform root = player.transform.parent;
         Controls controls = player.GetComponent<Controls>();
 
         for (int i = 0; i < 3; i++) Coin(root, "coin", 3 + i, 0.3f);
@@ -118,6 +119,19 @@ public static class Scenes
         Box(Make("level2-enter-point", root, 40, 1.6f), 1.5f, 0.3f, true);
         controls.Level1TriggerOnWordEnd = new[] { pipe };
         Coin(root, "dimension-logo", 60, 0.3f).isDimensionLogo = true;
+    }
+
+    // What every level holds: its root, the music, ground and walls, the player, the joystick
+    // and the following camera.
+    public static GameObject Level(string sceneName)
+    {
+        Transform root = new GameObject(sceneName + "-Root").transform;
+        Make("Main", root, 0, 0).AddComponent<AudioSource>().clip = Sound("Music");
+        Box(Make("ground", root, 50, -1), 120, 1).gameObject.layer = Ground;
+        Box(Make("wall", root, -3, 2), 1, 8).gameObject.layer = Wall;
+        Box(Make("wall", root, 70, 2), 1, 8).gameObject.layer = Wall;
+        GameObject player = Player(root, sceneName, 0, 1);
+        Controls controls = player.GetComponent<Controls>();
 
         GameObject container = Make("JoystickContainer", root, 0, 0);
         controls.joystickContainer = container;
@@ -138,6 +152,7 @@ public static class Scenes
         SmoothFollow follow = cam.AddComponent<SmoothFollow>();
         follow.followMethod = SmoothFollow.FollowMethod.FIXEDUPDATE;
         follow.maxxlimit = 70;
+        return player;
     }
 
     public static GameObject Player(Transform root, string sceneName, float x, float y)

@@ -49,6 +49,21 @@ public static class World
 
     public static bool Logged(string text) { return Debug.lines.Any(l => l.Contains(text)); }
 
+    // A level as its scene builder makes it, with the general object, after the player's start.
+    public static Controls Level(string sceneName)
+    {
+        Fresh();
+        Scenes.General();
+        Scenes.Level(sceneName);
+        Engine.Run(2.5f);
+        return GameObject.Find("Player").GetComponent<Controls>();
+    }
+
+    public static void StepUntil(Func<bool> done, float seconds)
+    {
+        for (int i = 0; i < seconds / Engine.FixedStep && !done(); i++) Engine.Step();
+    }
+
     // Steps frames until done, for at most 10 s of real time (answers come over HTTP).
     public static void RunUntil(Func<bool> done)
     {

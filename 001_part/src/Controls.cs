@@ -857,7 +857,7 @@ public class Controls : MonoBehaviour
 	}
 
 	private void calculateLevelsCollectedCoins(){
-			int temp = (int.Parse(generalObjectComponent.TotalCoins)+int.Parse(generalObjectComponent.TempCoins));
+			int temp = int.Parse(generalObjectComponent.TempCoins);
 			
 			generalObjectComponent.TotalCoins = temp.ToString();
 	}

@@ -100,11 +100,11 @@ public class Stone : MonoBehaviour
 		{
 			if (!enteredMovingPlatform)
 			{
-				// These checks are signed, so any leftward or downward speed passes. The stone is
-				// parented once per landing, and leaving the 0.62-radius circle clears the flag.
-				if (rigidbody2D.velocity.x <= 1f)
+				// Only a slow landing (both speeds within ±1) parents the stone, once per landing;
+				// leaving the 0.62-radius circle clears the flag.
+				if (Mathf.Abs(rigidbody2D.velocity.x) <= 1f)
 				{
-					if (rigidbody2D.velocity.y <= 1f)
+					if (Mathf.Abs(rigidbody2D.velocity.y) <= 1f)
 					{
 						enteredMovingPlatform = true;
 						transform.parent = collider.transform;
