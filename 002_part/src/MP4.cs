@@ -23,9 +23,11 @@ public class MP4 : MonoBehaviour
 
 	public void PlayClip()
 	{
+		((MovieTexture)renderer.material.mainTexture).Play();
 	}
 
 	public void PlaySound()
 	{
+		GetComponent<AudioSource>().Play();
 	}
 }

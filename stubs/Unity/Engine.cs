@@ -43,7 +43,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToList()) Remove(go);
             routines.Clear(); invokes.Clear(); destroyAt.Clear(); loads.Clear(); scenes.Clear();
             Physics2D.contacts.Clear();
-            time = 0; frame = 0; Time.timeScale = 1;
+            time = 0; frame = 0; Time.timeScale = 1; Application.loadedLevelName = "";
             Debug.lines.Clear(); GUI.drawn.Clear();
             Input.Clear();
         }
