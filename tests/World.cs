@@ -12,6 +12,7 @@ public static class World
     {
         Engine.Reset();
         Scenes.Register();
+        Scenes.PointAt("http://127.0.0.1:9");
         GeneralObject.isMainMenuActivitate = false;
         LevelPlayMenu.showMenu = false;
         FB.UserId = "";
