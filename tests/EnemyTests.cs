@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -19,10 +18,9 @@ public class EnemyTests
     [Fact]
     public void HittingKicksAnEnemyInTheHitAreaAwayInTheFacingDirection()
     {
-        Transform root = Root();
-        Controls c = root.GetComponentsInChildren(typeof(Controls)).Cast<Controls>().Single();
+        Controls c = World.Level("level1");
         c.isBig = true;
-        E1 enemy = Scenes.Enemy(root, 1.9f, 0.3f, -1.8f);
+        E1 enemy = Scenes.Enemy(c.transform.parent, 1.9f, 0.3f, -1.8f);
         World.Hold(KeyCode.Space, 0.02f);
         Engine.Run(0.2f);
 
@@ -37,10 +35,9 @@ public class EnemyTests
     [Fact]
     public void AnEnemyOutsideAHitIsNotKickedAndKills()
     {
-        Transform root = Root();
-        Controls c = root.GetComponentsInChildren(typeof(Controls)).Cast<Controls>().Single();
+        Controls c = World.Level("level1");
         c.isBig = true;
-        E1 enemy = Scenes.Enemy(root, 1.9f, 0.3f, -1.8f);
+        E1 enemy = Scenes.Enemy(c.transform.parent, 1.9f, 0.3f, -1.8f);
         Engine.Run(1);
         Assert.Equal("enemy", enemy.tag);
         Assert.True(c.IsDead);

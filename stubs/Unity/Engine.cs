@@ -98,7 +98,7 @@ namespace UnityEngine
         static List<MonoBehaviour> Scripts(bool enabledOnly)
         {
             return objects.Where(o => o.alive).SelectMany(o => o.components.OfType<MonoBehaviour>())
-                .Where(mb => mb.awoken || !enabledOnly).Where(mb => mb.enabled || !enabledOnly).ToList();
+                .Where(mb => !enabledOnly || mb.awoken && mb.enabled).ToList();
         }
 
         internal static MethodInfo Method(Type type, string name)
