@@ -37,6 +37,18 @@ public class MovingTests
         Assert.False(moving.enabled);
     }
 
+    static GameObject Stone(Transform root, float x, float y)
+    {
+        GameObject stone = Scenes.Make("stone", root, x, y);
+        stone.AddComponent<Rigidbody2D>();
+        Scenes.Box(stone, 0.6f, 0.6f);
+        Stone s = stone.AddComponent<Stone>();
+        s.groundPoint = Scenes.Make("ground", stone.transform, x, y - 0.35f).transform;
+        s.movingPlatformLayer = 1 << LayerMask.NameToLayer("movingplatform");
+        s.detroyTimeLimit = 10;
+        return stone;
+    }
+
     [Fact]
     public void AMovingPlatformCarriesThePlayerAndAStoneStandingOnIt()
     {
@@ -45,15 +57,12 @@ public class MovingTests
         HVMoving moving = Platform(root, 3, 0.5f);
         moving.Speed = 1;
         Scenes.Make("Stones", root, 0, 0);
-        GameObject stone = Scenes.Make("stone", root, 3.6f, 1.2f);
-        stone.AddComponent<Rigidbody2D>();
-        Scenes.Box(stone, 0.6f, 0.6f);
-        Stone s = stone.AddComponent<Stone>();
-        s.groundPoint = Scenes.Make("ground", stone.transform, 3.6f, 0.85f).transform;
-        s.movingPlatformLayer = 1 << LayerMask.NameToLayer("movingplatform");
-        s.detroyTimeLimit = 10;
-        c.transform.position = new Vector3(2.7f, 1.6f, 0);
-        Engine.Run(0.5f);
+        GameObject stone = Stone(root, 3, 1.2f), fast = Stone(root, 2.3f, 1.0f);
+        fast.rigidbody2D.velocity = new Vector2(-5, 0);
+        c.transform.position = new Vector3(3.7f, 1.6f, 0);
+        Engine.Run(0.1f);
+        Assert.NotSame(moving.transform, fast.transform.parent);
+        Engine.Run(0.4f);
 
         Assert.Same(moving.transform, c.transform.parent);
         Assert.Same(moving.transform, stone.transform.parent);
