@@ -14,7 +14,6 @@ namespace UnityEngine
     {
         public static float timeScale = 1f;
         public static float deltaTime;
-        public static float time { get { return (float)Engine.time; } }
     }
 
     public static class Debug
@@ -33,7 +32,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }
