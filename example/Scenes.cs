@@ -59,6 +59,7 @@ public static class Scenes
 
     static GUIStyle Style(string name) { return new GUIStyle { name = name }; }
     static AudioClip Sound(string name) { return new AudioClip { name = name }; }
+    static Texture2D Blank(string name) { return new Texture2D(1, 1) { name = name }; }
 
     public static GameObject General()
     {
@@ -166,7 +167,10 @@ public static class Scenes
         Controls controls = player.AddComponent<Controls>();
         player.AddComponent<Idl>().isRunning = true;
         LevelPlayMenu hud = player.AddComponent<LevelPlayMenu>();
-        player.AddComponent<ReachedEndOfGameMenu>().scoresButtonRect = new Rect(0.4f, 0.75f, 0.2f, 0.08f);
+        ReachedEndOfGameMenu end = player.AddComponent<ReachedEndOfGameMenu>();
+        end.scoresButtonRect = new Rect(0.4f, 0.75f, 0.2f, 0.08f);
+        end.menuTopLabelRect = new Rect(0.4f, 0.15f, 0.3f, 0.1f);
+        end.menuTexture = Blank("end-menu");
         hud.menuButtonRect = new Rect(0.9f, 0.02f, 0.08f, 0.08f);
         hud.soundIconRect = new Rect(0.3f, 0.3f, 0.1f, 0.1f);
         hud.homeButtonRect = new Rect(0.45f, 0.3f, 0.1f, 0.1f);
@@ -178,6 +182,19 @@ public static class Scenes
         hud.deathsLabelRect = new Rect(0.3f, 0.02f, 0.1f, 0.05f);
         hud.coinsLabelRect = new Rect(0.45f, 0.02f, 0.1f, 0.05f);
         hud.levelNameRect = new Rect(0.6f, 0.02f, 0.2f, 0.05f);
+        hud.clockRedRect = new Rect(0.01f, 0.01f, 0.25f, 0.07f);
+        hud.coinsRedRect = new Rect(0.26f, 0.01f, 0.3f, 0.07f);
+        hud.clockIconRect = new Rect(0.015f, 0.02f, 0.03f, 0.05f);
+        hud.deathsIconRect = new Rect(0.265f, 0.02f, 0.03f, 0.05f);
+        hud.coinsIconRect = new Rect(0.415f, 0.02f, 0.03f, 0.05f);
+        hud.whiteBackgroundRect = new Rect(0.25f, 0.25f, 0.5f, 0.4f);
+        hud.centeredButtonRect = new Rect(0.47f, 0.41f, 0.06f, 0.08f);
+        hud.redRectIcon = Blank("red-rect");
+        hud.roundedRedRectIcon = Blank("rounded-red-rect");
+        hud.clockIcon = Blank("clock");
+        hud.deadIcon = Blank("dead");
+        hud.coinIcon = Blank("coin");
+        hud.whiteBackground = Blank("white-background");
 
         controls.sceneName = sceneName;
         controls.levelName = sceneName;

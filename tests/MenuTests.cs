@@ -10,7 +10,6 @@ public class MenuTests
         World.Fresh();
         Application.LoadLevel("main");
         Engine.Step();
-        GameObject.Find("controls").SetActive(true);
         MainMenu menu = GameObject.Find("Main").GetComponent<MainMenu>();
         menu.enabled = true;
         Engine.Step();

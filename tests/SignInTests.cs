@@ -23,11 +23,12 @@ public class SignInTests
             Engine.Step();
             Assert.False(GameObject.Find("Main") != null && GameObject.Find("Main").GetComponent<MainMenu>().enabled);
             Assert.Equal("Untitled-10001", World.Drawn("DrawTexture").texture.name);
-            World.RunUntil(() => GeneralObject.isMainMenuActivitate);
+            GameObject controls = GameObject.Find("Main").GetComponent<MainMenu>().controls;
+            World.RunUntil(() => GeneralObject.isMainMenuActivitate || controls.activeSelf);
 
             Assert.True(GeneralObject.isMainMenuActivitate);
             Assert.True(GameObject.Find("Main").GetComponent<MainMenu>().enabled);
-            Assert.True(GameObject.Find("controls").activeSelf);
+            Assert.True(controls.activeSelf);
             Assert.Equal("kim", FB.FBUsername);
             World.RunUntil(() => FB.UserImage != null);
             Assert.Equal(1, FB.UserImage.width);

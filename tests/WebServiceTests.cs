@@ -70,6 +70,10 @@ public class WebServiceTests
             token.accesstoken = "tok-2";
             service.updatePlayerAccessToken(token);
             Wait(service);
+            Assert.True(service.PlayerInfo.playerAccessTokenUpdatedSuccessfully);
+            service.updatePlayerAccessToken(Player("777", "0"));
+            Wait(service);
+            Assert.False(service.PlayerInfo.playerAccessTokenUpdatedSuccessfully);
             service.getAPlayer(token);
             Wait(service);
             Assert.Equal("tok-2", service.RequestedPlayer.accesstoken);

@@ -140,6 +140,7 @@ public class CallingWebService : MonoBehaviour {
     if (isRequesting || player == null)
       return;
 
+    playerRequestInfo.playerAccessTokenUpdatedSuccessfully = false;
     isRequestComplete = false;
     isRequesting = true;
 

@@ -67,7 +67,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in Scripts(false))
                 if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
             foreach (MonoBehaviour mb in Scripts(true))
-                if (!mb.started)
+                if (!mb.started && mb.enabled && mb.gameObject.alive)
                 {
                     mb.started = true;
                     object result = Call(mb, "Start");

@@ -91,7 +91,7 @@ namespace UnityEngine
         public static string loadedLevelName = "";
         // The web page's part: takes the calls that the game makes to its page.
         public static Action<string, object[]> externalCall;
-        static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "platformer");
+        static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "platformer");
 
         public static string persistentDataPath
         {
