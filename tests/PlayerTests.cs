@@ -101,7 +101,11 @@ public class PlayerTests
     [Fact]
     public void TouchingAnEnemyKillsThePlayerAndAsksForAnAdLater()
     {
-        Controls c = World.Level("level1");
+        World.Fresh();
+        Scenes.General();
+        Controls c = Scenes.Level("level1").GetComponent<Controls>();
+        c.joystickContainer = null; // a desktop scene may leave it unset
+        Engine.Run(2.5f);
         Scenes.Enemy(c.transform.parent, 3, 0.3f, -1.8f);
         World.StepUntil(() => c.IsDead, 3);
 

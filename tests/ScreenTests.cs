@@ -101,9 +101,11 @@ public class ScreenTests
     {
         Joystick stick = Stick(OutputForceType.Linear);
         GUITexture area = stick.transform.GetChild(0).GetComponent<GUITexture>();
+        GUITexture finger = stick.transform.GetChild(1).GetComponent<GUITexture>();
         Assert.Equal(0, area.color.a);
         Touch(100, 300, TouchPhase.Began);
         Touch(100, 260, TouchPhase.Moved);
+        Assert.Equal(-40, finger.pixelInset.y, 3);
         Assert.Equal(180, stick.outputAngleDeg, 3);
         Assert.Equal(System.Math.PI, stick.outputAngleRad, 3);
         Assert.Equal(0.5f, stick.outputForce, 3);
@@ -112,7 +114,6 @@ public class ScreenTests
         Touch(399, 300, TouchPhase.Moved);
         Assert.Equal(90, stick.outputAngleDeg, 3);
         Assert.Equal(1, stick.outputForce);
-        GUITexture finger = stick.transform.GetChild(1).GetComponent<GUITexture>();
         Assert.Equal(80, finger.pixelInset.x, 3);
         Assert.Equal(0, finger.pixelInset.y, 3);
         Input.touches.Clear();

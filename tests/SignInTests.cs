@@ -81,7 +81,22 @@ public class SignInTests
     }
 
     [Fact]
-    public void EmptyIdIsNotAuthenticated()
+    public void AFailedCreateShowsTheErrorAndKeepsTheMenuHidden()
+    {
+        int port = GameServer.FreePort();
+        using (World.Answering(port, path => path.EndsWith("check-if-exisit") ? "false" : path.EndsWith("create") ? null : ""))
+        {
+            StartMain("http://127.0.0.1:" + port);
+            World.RunUntil(() => World.Drawn("Label", "Connection To Server Failed") != null);
+            Engine.Run(1);
+            Assert.NotNull(World.Drawn("Label", "Connection To Server Failed"));
+            Assert.False(GeneralObject.isMainMenuActivitate);
+            Assert.False(GameObject.Find("Main").GetComponent<MainMenu>().enabled);
+        }
+    }
+
+    [Fact]
+    public void EmptyIdOrAMissingProfileFieldIsNotAuthenticated()
     {
         using (var server = new GameServer(GameServer.FreePort()))
         {
@@ -89,6 +104,11 @@ public class SignInTests
             Engine.Run(1);
             Assert.NotNull(World.Drawn("Label", "User is not Authonticated"));
             Assert.False(GeneralObject.isMainMenuActivitate);
+
+            StartMain(server.Url, Profile.Replace(",\"email\":\"kim@example.com\"", ""));
+            Engine.Run(1);
+            Assert.NotNull(World.Drawn("Label", "User is not Authonticated"));
+            Assert.Null(World.Drawn("DrawTexture"));
         }
     }
 }

@@ -25,7 +25,6 @@ public class SwitchTests
         GameObject player = Scenes.Level("level1");
         Controls c = player.GetComponent<Controls>();
         Transform root = player.transform.parent;
-        Camera.main.transform.position = new Vector3(0, 1, -10);
         Scenes.Box(Scenes.Make("switch-point", player.transform, 0, 1), 0.3f, 0.3f, true).tag = "player-switch-point";
         GameObject pauseOb = Scenes.Make("pause-ob", root, 30, 5);
         pauseOb.tag = "camera-pauseob1";
@@ -38,7 +37,8 @@ public class SwitchTests
         StoneSpwan spwan = spawner.AddComponent<StoneSpwan>();
         spwan.spwanTime = 100;
         GameObject stones = Scenes.Make("Stones", root, 0, 0);
-        GameObject oldStone = Scenes.Make("stone", stones.transform, 40, 0);
+        GameObject lowStone = Scenes.Make("stone", stones.transform, 40, 0);
+        GameObject highStone = Scenes.Make("stone", stones.transform, 45, 3);
         GameObject gate = Scenes.Make("gate", root, 15, 2);
         PipeGateController controller = gate.AddComponent<PipeGateController>();
         GameObject pipeGate = Scenes.Clip("pipe-gate", gate.transform, true);
@@ -62,13 +62,14 @@ public class SwitchTests
         Assert.False(lockMoving.isRunning);
         Assert.False(lockMoving.enabled);
         Assert.True(paused.isRunning);
-        Assert.InRange(Camera.main.transform.position.x - player.transform.position.x, -0.2f, 0.2f);
+        Assert.InRange(Camera.main.transform.position.x - player.transform.position.x, 2.8f, 3.2f);
 
         World.StepUntil(() => !c.isRunning, 1);
         Assert.Equal(Switch.SwitchStatus.ON, second.status);
         Assert.False(spwan.isRunning);
         Engine.Step();
-        Assert.True(oldStone == null);
+        Assert.True(highStone == null);
+        Assert.False(lowStone == null);
         World.StepUntil(() => controller.status == PipeGateController.GateStatus.Opened, 5);
         Engine.Run(0.45f);
         Assert.True(pipeGate.collider2D.isTrigger);

@@ -94,6 +94,19 @@ public class WebServiceTests
     }
 
     [Fact]
+    public void ARecordMissingAFieldGivesNoScores()
+    {
+        int port = GameServer.FreePort();
+        using (World.Answering(port, path => "{\"data\":[{\"id\":\"1\",\"fb_id\":\"424242\"}]}"))
+        {
+            CallingWebService service = Service("http://127.0.0.1:" + port);
+            service.getTopZeroScores();
+            Wait(service);
+            Assert.Null(service.TopZeroScoresRoot);
+        }
+    }
+
+    [Fact]
     public void ARequestWithNoAnswerIsStoppedByTheRequestTimer()
     {
         var silent = new TcpListener(IPAddress.Loopback, 0);

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -63,6 +66,27 @@ public static class World
     public static void StepUntil(Func<bool> done, float seconds)
     {
         for (int i = 0; i < seconds / Engine.FixedStep && !done(); i++) Engine.Step();
+    }
+
+    // A server on 127.0.0.1 that answers each request by its path: the text given, or 500 for null.
+    public static HttpListener Answering(int port, Func<string, string> answer)
+    {
+        var listener = new HttpListener();
+        listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        listener.Start();
+        Task.Run(async () =>
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context = await listener.GetContextAsync();
+                string text = answer(context.Request.Url.AbsolutePath);
+                context.Response.StatusCode = text == null ? 500 : 200;
+                byte[] bytes = Encoding.UTF8.GetBytes(text ?? "error");
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                context.Response.Close();
+            }
+        });
+        return listener;
     }
 
     // Steps frames until done, for at most 10 s of real time (answers come over HTTP).

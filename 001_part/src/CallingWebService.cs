@@ -456,6 +456,7 @@ public class CallingWebService : MonoBehaviour {
       if (textFb2 != null) {
         url.LoadImageIntoTexture(textFb2);
         player.fbImage = textFb2;
+        url.Dispose();
       }
     }
 
@@ -698,6 +699,7 @@ public class CallingWebService : MonoBehaviour {
 
     } catch (Exception ex) {
       Debug.Log(ex.Message);
+      topScoresRootObj = null;
     }
 
     return topScoresRootObj;

@@ -17,7 +17,7 @@ public class Configuration : MonoBehaviour {
     public static string UPDATE_PLAYER_ACCESSTOKEN_URL = DOMAIN_NAME + "/superkan/public/player/update-player-access-token";
     public static string CHECK_PLAYER_EXIST_URL = DOMAIN_NAME + "/superkan/public/player/check-if-exisit";
     public static string CHECK_IFLIKE_URL = DOMAIN_NAME + "/superkan/public/player/check-if-liked";
-    public static string CHECK_BUNDLEVALUE_EXIST_URL = DOMAIN_NAME + "/superkan/public/player/check-if-exisit";
+    public static string CHECK_BUNDLEVALUE_EXIST_URL = DOMAIN_NAME + "/superkan/public/bundle/check-if-exisit";
     public static string SHOW_ABUNDLE_URL = DOMAIN_NAME + "/superkan/public/bundle/show-bundle-by-key";
     public static string SHOW_BUNDLES = DOMAIN_NAME + "/superkan/public/player/show-bundles";
 

@@ -81,8 +81,11 @@ public class Controls : MonoBehaviour
 		
 		idlComponent = GetComponent<Idl>();
 		
-		if (isMobile==false)
-			GameObject.Find("JoystickContainer").SetActive(false);
+		if (isMobile==false){
+			if (joystickContainer==null)
+				joystickContainer = GameObject.Find("JoystickContainer");
+			joystickContainer.SetActive(false);
+		}
 		else{
 			if (joystickContainer==null)
 				joystickContainer = GameObject.Find("JoystickContainer");

@@ -144,6 +144,7 @@ public class FaceBookHandler : MonoBehaviour
             }
 
             checkWebServiceErrors(this.callingWebServiceComponent.Errors, "PlayerCheckRequest");
+            yield return new WaitForSeconds(0f);
 
             this.showMainMenuContents();
             yield return new WaitForSeconds(0f);
@@ -218,6 +219,9 @@ public class FaceBookHandler : MonoBehaviour
         catch (System.Exception ex)
         {
             Debug.Log(ex.Message);
+            this.stopLoadingMenu();
+            errorMessage = "User is not Authonticated";
+            showErrorMenu = true;
         }
 
     }

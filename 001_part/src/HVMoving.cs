@@ -102,7 +102,7 @@ public class HVMoving : MonoBehaviour
         
         if (this.allowFlip)
         {
-            Vector2 localScale = this.transform.localScale;
+            Vector3 localScale = this.transform.localScale;
             if (direction == Direction.HORIZONTAL)
             {
                 localScale.x *= -1f;

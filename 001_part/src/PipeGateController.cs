@@ -50,7 +50,7 @@ public class PipeGateController : MonoBehaviour
 								int len = stones.transform.childCount;
 								for (int i = 0; i < len; i++) {
 										GameObject child = stones.transform.GetChild (i).gameObject;
-										if (transform.position.y >= 2) {
+										if (child.transform.position.y >= 2) {
 												Destroy (child);
 										}
 								}

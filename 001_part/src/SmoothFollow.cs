@@ -120,12 +120,13 @@ public class SmoothFollow : MonoBehaviour
             //check if isReturnToPlayer is true
             //then enable player movement and change traget to player
             traget = player;
-            // While returning, the camera eases with smoothTime 1. Once its x gap to the player is
-            // within cameraReturnOffset, xoffset is re-measured from that gap so the camera keeps
-            // its place instead of jumping, and the paused objects are restarted.
+            // While returning, the camera eases with smoothTime 1. Once it is within
+            // cameraReturnOffset of its aim (the player's x plus xoffset), xoffset is re-measured
+            // from its gap to the player so the camera keeps its place instead of jumping, and the
+            // paused objects are restarted.
             if (isReturnToPlayer)
             {
-                if (Vector2.Distance(new Vector2(this.transform.position.x, 0), new Vector2(traget.transform.position.x, 0)) <= cameraReturnOffset)
+                if (Vector2.Distance(new Vector2(this.transform.position.x, 0), new Vector2(traget.transform.position.x + xoffset, 0)) <= cameraReturnOffset)
                 {
                     xoffset = System.Math.Max(transform.position.x, player.transform.position.x) - System.Math.Min(transform.position.x, player.transform.position.x);
                     isReturnToPlayer = false;

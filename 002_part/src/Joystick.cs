@@ -191,10 +191,13 @@ public class Joystick : MonoBehaviour
 	    if (Input.touchCount == 0)
 	    {
             index = -1;
-            Reset();
+            if (!isResetPreviously)
+                Reset();
+            isResetPreviously = true;
 	    }
 	    else
 	    {
+            isResetPreviously = false;
             for (int i = 0; i < Input.touchCount; i++)
 	        {
                 var touch = Input.GetTouch(i);

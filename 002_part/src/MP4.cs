@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 [System.Serializable]
 public class MP4 : MonoBehaviour
@@ -16,9 +17,10 @@ public class MP4 : MonoBehaviour
 		StartCoroutine("Playing");
 	}
 
-	public void Playing()
+	public IEnumerator Playing()
 	{
 		PlayClip();
+		yield break;
 	}
 
 	public void PlayClip()

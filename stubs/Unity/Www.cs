@@ -13,7 +13,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient();
         readonly Task request;
@@ -52,6 +52,9 @@ namespace UnityEngine
         public string text { get { return bytes == null ? "" : Encoding.UTF8.GetString(bytes); } }
 
         public void LoadImageIntoTexture(Texture2D tex) { tex.LoadPng(bytes); }
+
+        // Lets go of the downloaded data.
+        public void Dispose() { bytes = null; }
     }
 
     public class WWWForm
