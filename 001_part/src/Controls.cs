@@ -81,15 +81,12 @@ public class Controls : MonoBehaviour
 		
 		idlComponent = GetComponent<Idl>();
 		
-		if (isMobile==false){
-			if (joystickContainer==null)
-				joystickContainer = GameObject.Find("JoystickContainer");
+		if (joystickContainer==null)
+			joystickContainer = GameObject.Find("JoystickContainer");
+		
+		if (isMobile==false)
 			joystickContainer.SetActive(false);
-		}
 		else{
-			if (joystickContainer==null)
-				joystickContainer = GameObject.Find("JoystickContainer");
-			
 			joystickContainer.SetActive(true);
 			
 			if (joystick==null)
