@@ -53,9 +53,9 @@ public class CallingWebService : MonoBehaviour {
   private bool isRequestComplete;
   private string errors;
   private Player requestedPlayer;
-  private TopScoresRootObject topNoneZeroScroesRootObj;
-  private TopScoresRootObject topTwentyScroesRootObj;
-  private TopScoresRootObject topZeroScroesRootObj;
+  private TopScoresRootObject topNoneZeroScoresRootObj;
+  private TopScoresRootObject topTwentyScoresRootObj;
+  private TopScoresRootObject topZeroScoresRootObj;
   private string currentCoroutine;
   private int currentRequestTime;
 
@@ -67,9 +67,9 @@ public class CallingWebService : MonoBehaviour {
   public string Errors { get { return errors; } }
   public PlayerRequestInfo PlayerInfo { get { return playerRequestInfo; } }
   public Player RequestedPlayer { get { return requestedPlayer; } }
-  public TopScoresRootObject TopNoneZeroScoresRoot { get { return topNoneZeroScroesRootObj; } }
-  public TopScoresRootObject TopTwentyScoresRoot { get { return topTwentyScroesRootObj; } }
-  public TopScoresRootObject TopZeroScoresRoot { get { return topZeroScroesRootObj; } }
+  public TopScoresRootObject TopNoneZeroScoresRoot { get { return topNoneZeroScoresRootObj; } }
+  public TopScoresRootObject TopTwentyScoresRoot { get { return topTwentyScoresRootObj; } }
+  public TopScoresRootObject TopZeroScoresRoot { get { return topZeroScoresRootObj; } }
 
 
   // Use this for initialization
@@ -232,7 +232,7 @@ public class CallingWebService : MonoBehaviour {
     StartCoroutine("RequestTimer");
   }
 
-  private string PrepareCertifacte() {
+  private string PrepareCertificate() {
     var id = FB.UserId;
     string certificate = DataEncryption.MD5Encrypt(securityKey, certificateKey, true);
     certificate = DataEncryption.Base64Encode(certificate);
@@ -252,7 +252,7 @@ public class CallingWebService : MonoBehaviour {
   private IEnumerator createPlayerRequest(Player player) {
     // Create a form object for sending the player data to the server
     WWWForm form = new WWWForm();
-    string certificate = PrepareCertifacte();
+    string certificate = PrepareCertificate();
 
     form.AddField("fb_id", player.fb_id);
     form.AddField("username", player.username);
@@ -287,7 +287,7 @@ public class CallingWebService : MonoBehaviour {
 
 
     WWWForm form = new WWWForm();
-    string certificate = PrepareCertifacte();
+    string certificate = PrepareCertificate();
 
     form.AddField("certificate", certificate);
     try {
@@ -319,10 +319,10 @@ public class CallingWebService : MonoBehaviour {
   }
 
   private IEnumerator topTwentyScoresRequest() {
-    topTwentyScroesRootObj = null;
+    topTwentyScoresRootObj = null;
 
     WWWForm form = new WWWForm();
-    string certificate = PrepareCertifacte();
+    string certificate = PrepareCertificate();
     form.AddField("certificate", certificate);
 
     WWW w = new WWW(DataEncryption.Base64Decode(Configuration.TOP_TWENTY_NONE_ZERO_PLAYERS_URL), form.data, PrepareHeaders(form));
@@ -335,7 +335,7 @@ public class CallingWebService : MonoBehaviour {
       try {
         string input = w.text;
         if (!String.IsNullOrEmpty(input)) {
-          topTwentyScroesRootObj = getTopScoresObject(input);
+          topTwentyScoresRootObj = getTopScoresObject(input);
         } else {
           Debug.Log("null or empty topTwentyScoresRequest result");
         }
@@ -343,15 +343,15 @@ public class CallingWebService : MonoBehaviour {
         Debug.Log(ex.Message);
       }
 
-      if (topTwentyScroesRootObj != null) {
-        if (topTwentyScroesRootObj.data != null) {
-          StartCoroutine(getPlayersImages(topTwentyScroesRootObj));
+      if (topTwentyScoresRootObj != null) {
+        if (topTwentyScoresRootObj.data != null) {
+          StartCoroutine(getPlayersImages(topTwentyScoresRootObj));
         }
       } else {
         Debug.Log("null topTwentyScoreRootObj data retuend");
       }
     } else {
-      topTwentyScroesRootObj = null;
+      topTwentyScoresRootObj = null;
     }
 
 
@@ -363,10 +363,10 @@ public class CallingWebService : MonoBehaviour {
   }
 
   private IEnumerator topZeroScoresRequest() {
-    topZeroScroesRootObj = null;
+    topZeroScoresRootObj = null;
 
     WWWForm form = new WWWForm();
-    string certificate = PrepareCertifacte();
+    string certificate = PrepareCertificate();
     form.AddField("certificate", certificate);
 
     WWW w = new WWW(DataEncryption.Base64Decode(Configuration.TOP_ZERO_PLAYERS_URL), form.data, PrepareHeaders(form));
@@ -380,7 +380,7 @@ public class CallingWebService : MonoBehaviour {
         string input = w.text;
 
         if (!String.IsNullOrEmpty(input)) {
-          topZeroScroesRootObj = getTopScoresObject(input);
+          topZeroScoresRootObj = getTopScoresObject(input);
         } else {
           Debug.Log("null or empty topZeroRequest result");
         }
@@ -389,7 +389,7 @@ public class CallingWebService : MonoBehaviour {
       }
 
     } else
-      topZeroScroesRootObj = null;
+      topZeroScoresRootObj = null;
 
     isRequestComplete = true;
 
@@ -399,10 +399,10 @@ public class CallingWebService : MonoBehaviour {
   }
 
   private IEnumerator topNoneZeroScoresRequest() {
-    topNoneZeroScroesRootObj = null;
+    topNoneZeroScoresRootObj = null;
 
     WWWForm form = new WWWForm();
-    string certificate = PrepareCertifacte();
+    string certificate = PrepareCertificate();
     form.AddField("certificate", certificate);
 
     WWW w = new WWW(DataEncryption.Base64Decode(Configuration.TOP_NONE_ZERO_PLAYERS_URL), form.data, PrepareHeaders(form));
@@ -415,7 +415,7 @@ public class CallingWebService : MonoBehaviour {
       try {
         string input = w.text;
         if (!String.IsNullOrEmpty(input))
-          topNoneZeroScroesRootObj = getTopScoresObject(input);
+          topNoneZeroScoresRootObj = getTopScoresObject(input);
         else {
           Debug.Log("null or empty topNoneZeroRequest result");
         }
@@ -424,7 +424,7 @@ public class CallingWebService : MonoBehaviour {
       }
 
     } else
-      topNoneZeroScroesRootObj = null;
+      topNoneZeroScoresRootObj = null;
 
     isRequestComplete = true;
 
@@ -440,23 +440,23 @@ public class CallingWebService : MonoBehaviour {
         continue;
       }
 
-      WWW url = null;
-      Texture2D textFb2 = null;
+      WWW www = null;
+      Texture2D texture = null;
       try {
         string picUrl = Configuration.getFaceBookImageUrl(player.fb_id.ToString());
-        url = new WWW(picUrl);
+        www = new WWW(picUrl);
 
-        textFb2 = new Texture2D(FB.imageWidth, FB.imageHeight, TextureFormat.DXT1, false);
+        texture = new Texture2D(FB.imageWidth, FB.imageHeight, TextureFormat.DXT1, false);
       } catch (Exception ex) {
         Debug.Log(ex.Message);
       }
 
-      yield return url;
+      yield return www;
 
-      if (textFb2 != null) {
-        url.LoadImageIntoTexture(textFb2);
-        player.fbImage = textFb2;
-        url.Dispose();
+      if (texture != null) {
+        www.LoadImageIntoTexture(texture);
+        player.fbImage = texture;
+        www.Dispose();
       }
     }
 
@@ -467,7 +467,7 @@ public class CallingWebService : MonoBehaviour {
   private IEnumerator updatePlayerScoreRequest(Player player) {
     // Create a form object for sending high score data to the server
     WWWForm form = new WWWForm();
-    string certificate = PrepareCertifacte();
+    string certificate = PrepareCertificate();
     form.AddField("fb_id", player.fb_id);
     form.AddField("coins", player.coins);
     form.AddField("deaths", player.deaths);
@@ -500,7 +500,7 @@ public class CallingWebService : MonoBehaviour {
 
   private IEnumerator updatePlayerAccessDateRequest(Player player) {
     WWWForm form = new WWWForm();
-    string certificate = PrepareCertifacte();
+    string certificate = PrepareCertificate();
     form.AddField("fb_id", player.fb_id);
     form.AddField("certificate", certificate);
 
@@ -528,7 +528,7 @@ public class CallingWebService : MonoBehaviour {
   private IEnumerator updatePlayerAccessTokenRequest(Player player) {
 
     WWWForm form = new WWWForm();
-    string certificate = PrepareCertifacte();
+    string certificate = PrepareCertificate();
 
     form.AddField("fb_id", player.fb_id);
     form.AddField("accesstoken", player.accesstoken);
@@ -557,7 +557,7 @@ public class CallingWebService : MonoBehaviour {
 
   private IEnumerator updatePlayerLikeRequest(Player player) {
     WWWForm form = new WWWForm();
-    string certificate = PrepareCertifacte();
+    string certificate = PrepareCertificate();
     form.AddField("fb_id", player.fb_id);
     form.AddField("liked", player.liked);
     form.AddField("certificate", certificate);
@@ -574,7 +574,7 @@ public class CallingWebService : MonoBehaviour {
   private IEnumerator checkPlayerExistRequest(Player player) {
 
     WWWForm form = new WWWForm();
-    string certificate = PrepareCertifacte();
+    string certificate = PrepareCertificate();
 
     form.AddField("fb_id", player.fb_id);
     form.AddField("certificate", certificate);
@@ -603,7 +603,7 @@ public class CallingWebService : MonoBehaviour {
   private IEnumerator checkPlayerIsLikedRequest(Player player) {
 
     WWWForm form = new WWWForm();
-    string certificate = PrepareCertifacte();
+    string certificate = PrepareCertificate();
 
     form.AddField("fb_id", player.fb_id);
     form.AddField("certificate", certificate);

@@ -37,22 +37,22 @@ public class Coin : MonoBehaviour {
       AudioSource audioSource = GetComponent<AudioSource>();
       float destroyTime = 0.8f;
 
-      int temp = int.Parse(generaObjectComponent.TempCoins);
+      int coins = int.Parse(generaObjectComponent.TempCoins);
 
       if (isMirror) {
-        temp += 1000;
-        generaObjectComponent.TempCoins = temp.ToString();
+        coins += 1000;
+        generaObjectComponent.TempCoins = coins.ToString();
         audioSource.clip = mirrorClip;
         destroyTime = 1.5f;
       } else if (isDimensionLogo) {
-        temp += 500;
-        generaObjectComponent.TempCoins = temp.ToString();
+        coins += 500;
+        generaObjectComponent.TempCoins = coins.ToString();
         audioSource.clip = coinClip;
         destroyTime = 1f;
       } else /*normal coin*/ {
-        temp += 100;
+        coins += 100;
         audioSource.clip = coinClip;
-        generaObjectComponent.TempCoins = temp.ToString();
+        generaObjectComponent.TempCoins = coins.ToString();
       }
 
       GetComponent<AudioSource>().Play();

@@ -51,7 +51,7 @@ public class Controls : MonoBehaviour
 	public GameObject jumpButton;
 	public GameObject movieClipsObject;
 
-	private Joystick joycomp;
+	private Joystick joystickComponent;
 	private Idl idlComponent;
 	public GameObject generalOb;
 	public static GeneralObject generalObjectComponent;
@@ -92,7 +92,7 @@ public class Controls : MonoBehaviour
 			if (joystick==null)
 				joystick = GameObject.Find("Joystick");
 			
-			joycomp = joystick.GetComponent<Joystick>();
+			joystickComponent = joystick.GetComponent<Joystick>();
 		}
 		
 		if(sceneName == "level1"){
@@ -103,7 +103,7 @@ public class Controls : MonoBehaviour
 			isBig = true;
 		}
 		else if(sceneName == "level3"){
-			StopCoroutine("GoingInsidePiple");
+			StopCoroutine("GoingInsidePipe");
 			groundPointRadius = .45f;
 			isBig = true;
 		}
@@ -209,20 +209,20 @@ public class Controls : MonoBehaviour
 		moveValue = 0;
 		
 		if(isMobile == true && joystickContainer.activeSelf == true){
-			float angleDeg = joycomp.outputAngleDeg;
-			float force = joycomp.outputForce;
-			float cooficent = .95f;
+			float angleDeg = joystickComponent.outputAngleDeg;
+			float force = joystickComponent.outputForce;
+			float coefficient = .95f;
 			
 			if(isGrounded == false)
-				cooficent = 2f;
+				coefficient = 2f;
 			
 			
 			if(Mathf.Abs(force) >= .01f){
 				if(angleDeg >= -135 && angleDeg <= -45){
-					moveValue = -1*joycomp.outputForce*cooficent;
+					moveValue = -1*joystickComponent.outputForce*coefficient;
 				}
 				else if(angleDeg >= 45 && angleDeg <= 135){
-					moveValue = joycomp.outputForce*cooficent;
+					moveValue = joystickComponent.outputForce*coefficient;
 				}
 				else if(angleDeg >= -22.5f && angleDeg <= 22.5f){
 
@@ -364,7 +364,7 @@ public class Controls : MonoBehaviour
 				isRunning = false;
 				
 				if(sceneName == "level2"){
-					StartCoroutine("GoingInsidePiple");
+					StartCoroutine("GoingInsidePipe");
 				}
 			}
 			
@@ -862,7 +862,7 @@ public class Controls : MonoBehaviour
 			generalObjectComponent.TotalCoins = temp.ToString();
 	}
 	
-	IEnumerator GoingInsidePiple(){
+	IEnumerator GoingInsidePipe(){
 		rigidbody2D.AddForce(new Vector2(5,0));
 		rigidbody2D.velocity = Vector2.zero;
 		rigidbody2D.isKinematic = true;

@@ -12,9 +12,9 @@ public class DataEncryption : MonoBehaviour
         return System.Convert.ToBase64String(plainTextBytes);
     }
 
-    public static string Base64Decode(string chipherText)
+    public static string Base64Decode(string cipherText)
     {
-        var plainTextBytes = System.Convert.FromBase64String(chipherText);
+        var plainTextBytes = System.Convert.FromBase64String(cipherText);
         return System.Text.Encoding.UTF8.GetString(plainTextBytes);
 
     }
@@ -73,12 +73,12 @@ public class DataEncryption : MonoBehaviour
     /// <param name="inputValue">Input value.</param>
     private static bool ValidateInput (string inputValue){
         
-        bool isValid = string.IsNullOrEmpty (inputValue);
+        bool isEmpty = string.IsNullOrEmpty (inputValue);
 
-        if (isValid) {
+        if (isEmpty) {
             Debug.Log("Invalid Input MD5");
         }
-        return isValid;
+        return isEmpty;
 
     }
 

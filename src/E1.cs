@@ -34,10 +34,10 @@ public class E1 : MonoBehaviour
 
 
 
-        Collider2D isRay = Physics2D.OverlapPoint(rightPoint.position, layer);
-        Collider2D isRl = Physics2D.OverlapPoint(leftPoint.position, layer);
+        Collider2D rightHit = Physics2D.OverlapPoint(rightPoint.position, layer);
+        Collider2D leftHit = Physics2D.OverlapPoint(leftPoint.position, layer);
 
-        if (isRay || isRl)
+        if (rightHit || leftHit)
         {
             Flip();
         }

@@ -233,15 +233,15 @@ public class FaceBookHandler : MonoBehaviour
 
     IEnumerator RequestImageFromUrl()
     {
-        WWW url = null;
-        Texture2D textFb2 = null;
+        WWW www = null;
+        Texture2D texture = null;
         try
         {
 
             string picUrl = Configuration.getFaceBookImageUrl(FB.UserId);
 
-            url = new WWW(picUrl);
-            textFb2 = new Texture2D(FB.imageWidth, FB.imageHeight, TextureFormat.DXT1, false);
+            www = new WWW(picUrl);
+            texture = new Texture2D(FB.imageWidth, FB.imageHeight, TextureFormat.DXT1, false);
 
         }
         catch (System.Exception ex)
@@ -249,12 +249,12 @@ public class FaceBookHandler : MonoBehaviour
             Debug.Log(ex.Message);
         }
 
-        yield return url;
+        yield return www;
 
-        if (textFb2 != null)
+        if (texture != null)
         {
-            url.LoadImageIntoTexture(textFb2);
-            FB.UserImage = textFb2;
+            www.LoadImageIntoTexture(texture);
+            FB.UserImage = texture;
         }
 
         this.StopCoroutine("RequestImageFromUrl");
@@ -263,15 +263,15 @@ public class FaceBookHandler : MonoBehaviour
         
 
 
-    private void checkWebServiceErrors(string isError, string couroutineName)
+    private void checkWebServiceErrors(string errors, string coroutineName)
     {
 
-        if (isError != "no-errors")
+        if (errors != "no-errors")
         {
             this.stopLoadingMenu();
             errorMessage = "Connection To Server Failed";
             showErrorMenu = true;
-            this.StopCoroutine(couroutineName);
+            this.StopCoroutine(coroutineName);
         }
 
     }

@@ -26,9 +26,9 @@ public class FireSpwaner : MonoBehaviour
                 
                 yield return new WaitForSeconds(spwanTime);
                 if(isRunning){
-                    GameObject stone = Instantiate(firePrefab, this.transform.position, Quaternion.identity) as GameObject;
-                    stone.name = "green-fire";
-                    stone.transform.parent = GameObject.Find("Fires").transform;
+                    GameObject fire = Instantiate(firePrefab, this.transform.position, Quaternion.identity) as GameObject;
+                    fire.name = "green-fire";
+                    fire.transform.parent = GameObject.Find("Fires").transform;
                 }
             }
             else

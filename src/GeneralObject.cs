@@ -7,14 +7,14 @@ public class GeneralObject : MonoBehaviour {
     public static bool isMainMenuActivitate = false;
     
     string tempcoins;
-    string ds;
-    string tc;
+    string deaths;
+    string totalCoins;
     
     
     void Awake () {
         tempcoins = DataEncryption.Base64Encode("0");
-        ds = DataEncryption.Base64Encode("0");
-        tc = DataEncryption.Base64Encode("0");
+        deaths = DataEncryption.Base64Encode("0");
+        totalCoins = DataEncryption.Base64Encode("0");
         this.enabled = true; 
         if (generalInstance == null) {
             
@@ -30,8 +30,8 @@ public class GeneralObject : MonoBehaviour {
     public void Reset(){
         this.GetComponent<Timer>().Reset();
         this.GetComponent<Timer>().isRunning = false;
-        this.ds = DataEncryption.Base64Encode("0");
-        this.tc = DataEncryption.Base64Encode("0");
+        this.deaths = DataEncryption.Base64Encode("0");
+        this.totalCoins = DataEncryption.Base64Encode("0");
     }
 
 
@@ -50,12 +50,12 @@ public class GeneralObject : MonoBehaviour {
 
     public string Deaths {
         get {
-            return DataEncryption.Base64Decode(this.ds);
+            return DataEncryption.Base64Decode(this.deaths);
         }
         
         set {
             
-            this.ds = DataEncryption.Base64Encode (value.ToString ());
+            this.deaths = DataEncryption.Base64Encode (value.ToString ());
         }
     }
     
@@ -63,12 +63,12 @@ public class GeneralObject : MonoBehaviour {
     
     public string TotalCoins {
         get {
-            return DataEncryption.Base64Decode(this.tc);
+            return DataEncryption.Base64Decode(this.totalCoins);
         }
         
         set {
             
-            this.tc = DataEncryption.Base64Encode (value.ToString ());
+            this.totalCoins = DataEncryption.Base64Encode (value.ToString ());
         }
     }
     

@@ -33,30 +33,30 @@ public class HitArea : MonoBehaviour
 
 				if (hitTarget != null && controls.IsHitting) {
 						Vector2 force = Vector2.zero;
-						float gs = 0f;
-						bool ikack = false;
-						bool n=false;
+						float gravityScale = 0f;
+						bool isKinematic = false;
+						bool isTrigger=false;
 						bool rotate=false;
-						bool ir=false;
+						bool isRunning=false;
 						if (hitTarget.name == "enemy-e1") {
 								force = new Vector2 (500f, 550f);
-								gs = 0f;
-								n = true;
+								gravityScale = 0f;
+								isTrigger = true;
 								rotate = true;
-								ir=hitTarget.GetComponent<E1>().isRunning;
+								isRunning=hitTarget.GetComponent<E1>().isRunning;
 						} else if (hitTarget.name == "stone") {
-								ir=hitTarget.GetComponent<Stone>().isRunning;
-								gs=hitTarget.rigidbody2D.gravityScale;
+								isRunning=hitTarget.GetComponent<Stone>().isRunning;
+								gravityScale=hitTarget.rigidbody2D.gravityScale;
 								force = new Vector2 (800f, 0f);
 						} else if (hitTarget.name == "fish") {
 								force = new Vector2 (500f, 800f);
-								gs = 0f;
-								n = true;
+								gravityScale = 0f;
+								isTrigger = true;
 								rotate = true;
-								ir=hitTarget.GetComponent<Fish>().isRunning;
+								isRunning=hitTarget.GetComponent<Fish>().isRunning;
 						}
 
-						if (ir && hitTarget.tag != "hited-enemy") {
+						if (isRunning && hitTarget.tag != "hited-enemy") {
 								hitTarget.tag = "hited-enemy";
 								AudioSource source = controls.gameObject.GetComponent<AudioSource> ();
 								source.clip = controls.kickClip;
@@ -69,9 +69,9 @@ public class HitArea : MonoBehaviour
 								if(rotate){
 									hitTarget.SendMessage("SetRotation",true);
 								}
-								hitTarget.collider2D.isTrigger = n;
-								hitTarget.rigidbody2D.gravityScale=gs;
-								hitTarget.rigidbody2D.isKinematic=ikack;
+								hitTarget.collider2D.isTrigger = isTrigger;
+								hitTarget.rigidbody2D.gravityScale=gravityScale;
+								hitTarget.rigidbody2D.isKinematic=isKinematic;
 								hitTarget.rigidbody2D.AddForce (force);
 						}
 				}

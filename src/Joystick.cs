@@ -211,17 +211,17 @@ public class Joystick : MonoBehaviour
 	                Reset();
 	                continue;
 	            }
-	            bool jump = true;
+	            bool skip = true;
 	            if (isHitOnRect) 
 	            {
 	                if (i == index || (index == -1))
 	                {
 	                    index = i;
-	                    jump = false;
+	                    skip = false;
 	                    hasTouchOnButton = false;
 	                }
 	            }
-	            if (jump)
+	            if (skip)
 	                continue;
 	            if (isHitOnRect &&
 				    lastFingerId == -1) //Begin show

@@ -35,7 +35,7 @@ public class LevelPlayMenu : MonoBehaviour
 		public Rect tryAgainButtonRect;
 
 		Styles stylesComponent;
-		Fonts fonstComponent;
+		Fonts fontsComponent;
 		Controls controls;
 		Timer timerComponent;
 		GeneralObject generalObjectComponent;
@@ -43,12 +43,12 @@ public class LevelPlayMenu : MonoBehaviour
 		void Awake ()
 		{
 				controls = GetComponent<Controls> ();
-				GameObject goB= GameObject.Find("GeneralObject");
-				if(goB!=null){
-						generalObjectComponent=goB.GetComponent<GeneralObject>();
-						timerComponent=goB.GetComponent<Timer>();
-						stylesComponent=goB.GetComponent<Styles>();
-						fonstComponent=goB.GetComponent<Fonts>();
+				GameObject generalObject= GameObject.Find("GeneralObject");
+				if(generalObject!=null){
+						generalObjectComponent=generalObject.GetComponent<GeneralObject>();
+						timerComponent=generalObject.GetComponent<Timer>();
+						stylesComponent=generalObject.GetComponent<Styles>();
+						fontsComponent=generalObject.GetComponent<Fonts>();
 				}
 		}
 
@@ -63,7 +63,7 @@ public class LevelPlayMenu : MonoBehaviour
 						controls.joystickContainer.SetActive(false);
 				}
 
-				stylesComponent.style.font = fonstComponent.oCRAStd;
+				stylesComponent.style.font = fontsComponent.oCRAStd;
 				stylesComponent.style.fontStyle = FontStyle.Bold;
 				stylesComponent.style.fontSize = Mathf.CeilToInt (Screen.width * 0.022f);
 

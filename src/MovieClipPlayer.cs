@@ -5,8 +5,8 @@ public class MovieClipPlayer : MonoBehaviour
 		void Start ()
 		{
 
-				pumpkin.display.MovieClip ez = GetComponent<MovieClipBehaviour> ().movieClip;
-				ez.gotoAndPlay (1);
+				pumpkin.display.MovieClip movieClip = GetComponent<MovieClipBehaviour> ().movieClip;
+				movieClip.gotoAndPlay (1);
 		}
 
 }

@@ -30,20 +30,20 @@ public class PipeGateController : MonoBehaviour
 						return;
 				}
 		
-				bool result = true;
+				bool allSwitchesOn = true;
 		
 				foreach (GameObject ob in switches) {
 						Switch s = ob.GetComponent<Switch> ();
 						if (s.status == Switch.SwitchStatus.OFF) {
-								result = false;
+								allSwitchesOn = false;
 								break;
 						}
 				}
-				if (result) {
+				if (allSwitchesOn) {
 						if (status != GateStatus.Opened) {
-								Controls cont = GameObject.Find ("Player").GetComponent<Controls> ();
-								cont.IsWaitingCamera = true;
-								cont.isRunning = false;
+								Controls controls = GameObject.Find ("Player").GetComponent<Controls> ();
+								controls.IsWaitingCamera = true;
+								controls.isRunning = false;
 								Camera.main.GetComponent<SmoothFollow>().followTarget=SmoothFollow.FollowTarget.PIPEGATE;
 								GameObject.FindWithTag ("stonespwaner").GetComponent<StoneSpwan> ().isRunning = false;
 								GameObject stones = GameObject.Find ("Stones");

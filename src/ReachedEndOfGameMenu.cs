@@ -50,13 +50,13 @@ public class ReachedEndOfGameMenu : MonoBehaviour
     {
         strTopLableValue = "Your Score";
 
-        GameObject GoperObject = GameObject.Find("GeneralObject");
+        GameObject generalObject = GameObject.Find("GeneralObject");
 
-        if (GoperObject != null)
+        if (generalObject != null)
         {
-            stylesComponent = GoperObject.GetComponent<Styles>();
-            fontsComponent = GoperObject.GetComponent<Fonts>();
-            generalObjectComponent = GoperObject.GetComponent<GeneralObject>();
+            stylesComponent = generalObject.GetComponent<Styles>();
+            fontsComponent = generalObject.GetComponent<Fonts>();
+            generalObjectComponent = generalObject.GetComponent<GeneralObject>();
         }
         else
         {

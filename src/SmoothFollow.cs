@@ -38,7 +38,7 @@ public class SmoothFollow : MonoBehaviour
     private float yoffset;
     private float velocity;
 
-    private GameObject traget;
+    private GameObject target;
 
     //Does player have to go back
     private bool isReturnToPlayer;
@@ -118,15 +118,15 @@ public class SmoothFollow : MonoBehaviour
         if (followTarget == FollowTarget.PLAYER)
         {
             //check if isReturnToPlayer is true
-            //then enable player movement and change traget to player
-            traget = player;
+            //then enable player movement and change target to player
+            target = player;
             // While returning, the camera eases with smoothTime 1. Once it is within
             // cameraReturnOffset of its aim (the player's x plus xoffset), xoffset is re-measured
             // from its gap to the player so the camera keeps its place instead of jumping, and the
             // paused objects are restarted.
             if (isReturnToPlayer)
             {
-                if (Vector2.Distance(new Vector2(this.transform.position.x, 0), new Vector2(traget.transform.position.x + xoffset, 0)) <= cameraReturnOffset)
+                if (Vector2.Distance(new Vector2(this.transform.position.x, 0), new Vector2(target.transform.position.x + xoffset, 0)) <= cameraReturnOffset)
                 {
                     xoffset = System.Math.Max(transform.position.x, player.transform.position.x) - System.Math.Min(transform.position.x, player.transform.position.x);
                     isReturnToPlayer = false;
@@ -150,18 +150,18 @@ public class SmoothFollow : MonoBehaviour
         }
         else if (followTarget == FollowTarget.PIPEGATE)
         {
-            //when the traget is pipe-gate then slow the camera at 2.8 unit from the pipe gate
+            //when the target is pipe-gate then slow the camera at 2.8 unit from the pipe gate
             //then delay the pipe-gate to open with 0.4 seconds.
             //then enable the player and make the pipe-gate reach its destination.
             //then returen to the player            
-            traget = pipeGate;
+            target = pipeGate;
 
             smoothTime = 1f;
             // Within 2.8 units on x, the PipeGateController on the gate's parent is marked and the
             // delayed opening is started.
-            if (Vector2.Distance(new Vector2(this.transform.position.x, 0), new Vector2(traget.transform.position.x, 0)) <= 2.8f)
+            if (Vector2.Distance(new Vector2(this.transform.position.x, 0), new Vector2(target.transform.position.x, 0)) <= 2.8f)
             {
-                PipeGateController pipeGateContComp = traget.transform.parent.gameObject.GetComponent<PipeGateController>();
+                PipeGateController pipeGateContComp = target.transform.parent.gameObject.GetComponent<PipeGateController>();
 
                 if (pipeGateContComp.status != (PipeGateController.GateStatus.Opened))
                 {
@@ -173,23 +173,23 @@ public class SmoothFollow : MonoBehaviour
         }
         else if (followTarget == FollowTarget.SWITCHLOCK)
         {
-            traget = switchLock;
+            target = switchLock;
             smoothTime = 1f;
             // Within 2.0 units on x, the lock's HVMoving is set running before the coroutine
             // starts, so the isRunning check keeps later frames from starting another one.
-            if (Vector2.Distance(new Vector2(this.transform.position.x, 0), new Vector2(traget.transform.position.x, 0)) <= 2.0f)
+            if (Vector2.Distance(new Vector2(this.transform.position.x, 0), new Vector2(target.transform.position.x, 0)) <= 2.0f)
             {
-                HVMoving hvmoingComp = traget.gameObject.GetComponent<HVMoving>();
-                if (hvmoingComp != null && !hvmoingComp.isRunning)
+                HVMoving hvMovingComp = target.gameObject.GetComponent<HVMoving>();
+                if (hvMovingComp != null && !hvMovingComp.isRunning)
                 {
-                    hvmoingComp.isRunning = true;
-                    StartCoroutine(DelayOpeningLock(hvmoingComp));
+                    hvMovingComp.isRunning = true;
+                    StartCoroutine(DelayOpeningLock(hvMovingComp));
                 }
             }
         }
 
-        //Making the Camera follew traget
-        float xCameraPosition = Mathf.SmoothDamp(this.transform.position.x, traget.transform.position.x + xoffset, ref velocity, smoothTime);
+        //Making the Camera follew target
+        float xCameraPosition = Mathf.SmoothDamp(this.transform.position.x, target.transform.position.x + xoffset, ref velocity, smoothTime);
 
         // Only x is eased; y and z are kept. The shared velocity carries over when the target
         // changes, so a pan starts from the camera's current speed.
@@ -198,14 +198,14 @@ public class SmoothFollow : MonoBehaviour
         this.transform.position = new Vector3(Mathf.Clamp(xCameraPosition, minxlimit, maxxlimit), yCameraPosition, this.transform.position.z);
     }
 
-    IEnumerator DelayOpeningLock(HVMoving hvmoingComp)
+    IEnumerator DelayOpeningLock(HVMoving hvMovingComp)
     {
         // A return threshold of 0.2 units is used after the lock, against 2 after the gate. The
         // lock's HVMoving is stopped 0.2 s later, and 1.6 s after that the camera turns back to
         // the player.
         cameraReturnOffset = 0.2f;
         yield return new WaitForSeconds(0.2f);
-        hvmoingComp.StopRunning();
+        hvMovingComp.StopRunning();
         yield return new WaitForSeconds(1.6f);
         isReturnToPlayer = true;
         followTarget = FollowTarget.PLAYER;

@@ -95,8 +95,8 @@ public class Stone : MonoBehaviour
 		
 		
 		//Check if the stone is entered the moving platform
-		Collider2D collider = Physics2D.OverlapCircle(groundPoint.position, groundPointRadius, movingPlatformLayer);
-		if (collider)
+		Collider2D platformCollider = Physics2D.OverlapCircle(groundPoint.position, groundPointRadius, movingPlatformLayer);
+		if (platformCollider)
 		{
 			if (!enteredMovingPlatform)
 			{
@@ -107,7 +107,7 @@ public class Stone : MonoBehaviour
 					if (Mathf.Abs(rigidbody2D.velocity.y) <= 1f)
 					{
 						enteredMovingPlatform = true;
-						transform.parent = collider.transform;
+						transform.parent = platformCollider.transform;
 					}
 				}
 			}

@@ -12,7 +12,7 @@ public class Timer : MonoBehaviour
     /// Member Variables
     /// </summary>
     #region Member Variables
-    private string temptime;
+    private string encodedTime;
     private float dt = 0.1f;
     public bool isRunning =true;
     #endregion
@@ -31,40 +31,40 @@ public class Timer : MonoBehaviour
             if(isRunning)
             {
                 //decode the current time and save its pieces in varaiables
-                string[] decodesTime = DataEncryption.Base64Decode(temptime).Split(':');
+                string[] decodedTime = DataEncryption.Base64Decode(encodedTime).Split(':');
 
-                int temph = int.Parse(decodesTime[0]);
-                int tempm = int.Parse(decodesTime[1]);
-                int temps = int.Parse(decodesTime[2]);
+                int hours = int.Parse(decodedTime[0]);
+                int minutes = int.Parse(decodedTime[1]);
+                int seconds = int.Parse(decodedTime[2]);
                 // The fourth field holds tenths, so 04 becomes 0.4, one tick makes it 0.5, and it
                 // is written back as 05.
-                float floatSecondParts = int.Parse(decodesTime[3]) / 10f;
+                float floatSecondParts = int.Parse(decodedTime[3]) / 10f;
             
                 floatSecondParts = floatSecondParts + dt;
                 if (floatSecondParts >= 1)
                 {                   
                     floatSecondParts = 0;
-                    temps++;
+                    seconds++;
                 }
                 string strSecondParts = Timer.getStringTime((int)(floatSecondParts * 10));
             
                 // Seconds at 60 wrap to 0 and carry a minute, and minutes carry into hours the
                 // same way; hours have no upper limit.
-                if(temps >= 60)
+                if(seconds >= 60)
                 {
-                    temps = 0;
-                    tempm++;
+                    seconds = 0;
+                    minutes++;
                 }
-                string strSeconds = Timer.getStringTime((temps));                
-                if(tempm >= 60)
+                string strSeconds = Timer.getStringTime((seconds));                
+                if(minutes >= 60)
                 {
-                    tempm = 0;
-                    temph++;
+                    minutes = 0;
+                    hours++;
                 }
-                string strMinutes = Timer.getStringTime((tempm));
-                string strHours = Timer.getStringTime((temph));
+                string strMinutes = Timer.getStringTime((minutes));
+                string strHours = Timer.getStringTime((hours));
 
-                temptime = DataEncryption.Base64Encode(strHours + ":" + strMinutes + ":" + strSeconds + ":" + (strSecondParts));
+                encodedTime = DataEncryption.Base64Encode(strHours + ":" + strMinutes + ":" + strSeconds + ":" + (strSecondParts));
                 // Each tick adds a fixed 0.1 s and then waits dt of scaled game time, so the count
                 // advances in steps rather than reading a clock.
                 yield return new WaitForSeconds(dt);
@@ -99,7 +99,7 @@ public class Timer : MonoBehaviour
 
     public void Reset()
     {
-        temptime = DataEncryption.Base64Encode("00:00:00:00");
+        encodedTime = DataEncryption.Base64Encode("00:00:00:00");
     }
 	#endregion
 
@@ -111,7 +111,7 @@ public class Timer : MonoBehaviour
     {
         get
         { 
-            return DataEncryption.Base64Decode(temptime);
+            return DataEncryption.Base64Decode(encodedTime);
         }
     }
     #endregion

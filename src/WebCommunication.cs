@@ -10,7 +10,7 @@ using System.Collections;
 
 public class WebCommunication : UnityEngine.MonoBehaviour
 {
-	private bool resultReturend = false;
+	private bool resultReturned = false;
 	private object obsResult=null;
 	private string strResult=string.Empty;
 
@@ -28,7 +28,7 @@ public class WebCommunication : UnityEngine.MonoBehaviour
 				
 				// WaitForSeconds(0) resumes on a later frame, so this loop checks the flag once
 				// per frame without blocking the game.
-				while (!resultReturend)
+				while (!resultReturned)
 					{
 						yield return new WaitForSeconds(0.0f);
 					}
@@ -65,12 +65,12 @@ public class WebCommunication : UnityEngine.MonoBehaviour
 	/// </summary>
 	public void OnResultReturn(object ob)
 		{
-			resultReturend=true;
+			resultReturned=true;
 			obsResult = ob;
 		}
 		public bool ResultReturned
 		{
-			get{return resultReturend;}
+			get{return resultReturned;}
 		}
 		public string StrResult
 		{
