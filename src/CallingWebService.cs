@@ -237,7 +237,7 @@ public class CallingWebService : MonoBehaviour {
     string certificate = DataEncryption.MD5Encrypt(securityKey, certificateKey, true);
     certificate = DataEncryption.Base64Encode(certificate);
     certificate = certificate.Insert(3, id[0].ToString());
-    certificate = certificate.Insert(7, id[1].ToString()); ;
+    certificate = certificate.Insert(7, id[1].ToString());
     certificate = certificate.Insert(11, id[2].ToString());
     return certificate;
   }
@@ -443,7 +443,7 @@ public class CallingWebService : MonoBehaviour {
       WWW www = null;
       Texture2D texture = null;
       try {
-        string picUrl = Configuration.getFaceBookImageUrl(player.fb_id.ToString());
+        string picUrl = Configuration.getFaceBookImageUrl(player.fb_id);
         www = new WWW(picUrl);
 
         texture = new Texture2D(FB.imageWidth, FB.imageHeight, TextureFormat.DXT1, false);

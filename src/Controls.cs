@@ -857,9 +857,7 @@ public class Controls : MonoBehaviour
 	}
 
 	private void calculateLevelsCollectedCoins(){
-			int temp = int.Parse(generalObjectComponent.TempCoins);
-			
-			generalObjectComponent.TotalCoins = temp.ToString();
+			generalObjectComponent.TotalCoins = int.Parse(generalObjectComponent.TempCoins).ToString();
 	}
 	
 	IEnumerator GoingInsidePipe(){

@@ -42,7 +42,7 @@ public class GeneralObject : MonoBehaviour {
 
         set {
 
-            this.tempcoins = DataEncryption.Base64Encode (value.ToString ());
+            this.tempcoins = DataEncryption.Base64Encode (value);
         }
     }
 
@@ -55,7 +55,7 @@ public class GeneralObject : MonoBehaviour {
         
         set {
             
-            this.deaths = DataEncryption.Base64Encode (value.ToString ());
+            this.deaths = DataEncryption.Base64Encode (value);
         }
     }
     
@@ -68,7 +68,7 @@ public class GeneralObject : MonoBehaviour {
         
         set {
             
-            this.totalCoins = DataEncryption.Base64Encode (value.ToString ());
+            this.totalCoins = DataEncryption.Base64Encode (value);
         }
     }
     

@@ -5,8 +5,7 @@ public class MovieClipPlayer : MonoBehaviour
 		void Start ()
 		{
 
-				pumpkin.display.MovieClip movieClip = GetComponent<MovieClipBehaviour> ().movieClip;
-				movieClip.gotoAndPlay (1);
+				GetComponent<MovieClipBehaviour> ().movieClip.gotoAndPlay (1);
 		}
 
 }

@@ -55,16 +55,16 @@ public class Timer : MonoBehaviour
                     seconds = 0;
                     minutes++;
                 }
-                string strSeconds = Timer.getStringTime((seconds));                
+                string strSeconds = Timer.getStringTime(seconds);                
                 if(minutes >= 60)
                 {
                     minutes = 0;
                     hours++;
                 }
-                string strMinutes = Timer.getStringTime((minutes));
-                string strHours = Timer.getStringTime((hours));
+                string strMinutes = Timer.getStringTime(minutes);
+                string strHours = Timer.getStringTime(hours);
 
-                encodedTime = DataEncryption.Base64Encode(strHours + ":" + strMinutes + ":" + strSeconds + ":" + (strSecondParts));
+                encodedTime = DataEncryption.Base64Encode(strHours + ":" + strMinutes + ":" + strSeconds + ":" + strSecondParts);
                 // Each tick adds a fixed 0.1 s and then waits dt of scaled game time, so the count
                 // advances in steps rather than reading a clock.
                 yield return new WaitForSeconds(dt);
